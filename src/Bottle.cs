@@ -1,0 +1,94 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class Bottle : MonoBehaviour {
+	private float life = 10;
+	
+	public AudioClip slide = null;
+	
+	public AudioClip clink = null;
+	
+	public AudioClip breakglass = null;
+	
+	private bool alive = true;
+	
+	public bool slid = false;
+	
+	public GameObject[] objs = null;
+	
+	public float dist = 0;
+	
+	private bool drank = false;
+	
+	public virtual void  Start () {
+		audio.clip = slide;
+		objs = GameObject.FindGameObjectsWithTag("Player");
+	}
+	
+	public virtual void  OnGUI () {
+	}
+	
+	public virtual void  Update () {
+		foreach (GameObject ua in objs) {
+			if ((ua) && !drank) {
+				dist = Vector3.Distance(ua.transform.position, transform.position);
+				if (dist > 3.3f) { } else {
+					if (!drank && (ua.GetComponent(typeof(StickMan)) as StickMan).action == 1) {
+						if ((ua.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 0 && gameObject.name == "GreenBottle" || ((ua.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 1 && gameObject.name == "BrownBottle" || (ua.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 2 && gameObject.name == "BlueBottle")) {
+							ua.SendMessage("Drink", gameObject);
+							drank = true;
+							break;
+						}
+					}
+				}
+			}
+		}
+		if (life <= 0) { } else {
+			life -= 1 * Time.deltaTime;
+		}
+		if ((rigidbody.velocity.x >  0 || rigidbody.velocity.x <  0) && !(slid) && (transform.position.y <  - 0.8f) && (transform.position.y >  - 0.9f)) {
+			slid = true;
+			audio.clip = slide;
+			audio.Play();
+		}
+		if (rigidbody.velocity.x == 0) {
+			life -= 3 * Time.deltaTime;
+			slid = false;
+			if (audio.isPlaying) {
+				audio.Stop();
+			}
+		}
+		if (transform.position.y >=  - 2.5f) { } else {
+			if (alive) {
+				StartCoroutine(breakbottle());
+			}
+		}
+		if (life > 0) { } else {
+			if (alive) {
+				alive = false;
+				Destroy(gameObject);
+			}
+		}
+	}
+	
+	public virtual System.Collections.IEnumerator breakbottle() {
+		alive = false;
+		audio.PlayOneShot(breakglass);
+		Vector3 pos = transform.position;
+		pos.y = -3.5f;
+		transform.position = pos;
+		yield return new WaitForSeconds(1);
+		LevelManager.strikes += 1;
+		GameObject.FindWithTag("MainCamera").SendMessage("PlayStrikeSound");
+		yield return new WaitForSeconds(1);
+		Destroy(gameObject);
+	}
+	
+	public virtual void  OnCollisionEnter () {
+		var v = true;
+		if (transform.position.y <=  - 1 || !(alive) || (gameObject.GetComponent(typeof(AudioSource)) as AudioSource).enabled != v) { } else {
+			audio.PlayOneShot(clink);
+		}
+	}
+}
