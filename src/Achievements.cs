@@ -109,7 +109,7 @@ public class Achievements : MonoBehaviour {
 		if (PlayerPrefs.HasKey("hat10")) {
 			Hat10 = true;
 		}
-		if (PlayerPrefs.HasKey("AllHats")) {
+		if (PlayerPrefs.HasKey("allhats")) {
 			AllHats = true;
 		}
 		if (PlayerPrefs.HasKey("onemin")) {
@@ -163,6 +163,7 @@ public class Achievements : MonoBehaviour {
 	}
 
 	public virtual void complete(string achievement) {
+		PlayerPrefs.SetInt(achievement, 100);
 		if (achievement == "fullbar") {
 			fullbar = true;
 			display("Achievement Complete!\nFill The Bar");
@@ -248,7 +249,6 @@ public class Achievements : MonoBehaviour {
 			display("Achievement Complete!\nPlay for Five Minutes");
 			achievement = "ACHIEVEMENT_ID_FIVEMIN";
 		}
-		PlayerPrefs.SetInt(achievement, 100);
 		if (Social.localUser.authenticated) {
 			LevelManager.social.SendMessage("ReportAchievement", achievement);
 		}

@@ -599,7 +599,7 @@ namespace UnityEngine {
 		internal static bool Send (Component c, string method, object value) {
 			MethodInfo m;
 			if (!methods.TryGetValue((c.GetType(), method), out m)) methods[(c.GetType(), method)] = m = c.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-			if (!(c is MonoBehaviour) || m == null) return false;
+			if (!(c is MonoBehaviour) || m == null || !c) return false;
 			IEnumerator routine = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
 			if (routine != null) Resume((MonoBehaviour)c, routine);
 			return true;

@@ -534,6 +534,7 @@ public class LevelManager : MonoBehaviour
 	public virtual void newPro()
 	{
 		isPro = true;
+		PlayerPrefs.SetInt("ProVersion", 1);
 		PlayerPrefs.SetString("TOFCpV", SystemInfo.deviceUniqueIdentifier);
 	}
 

@@ -65,7 +65,7 @@ public class StickMan : MonoBehaviour {
 		if(randHat == 2)
 			hat = Instantiate(Resources.Load("Hats/PilotHat", typeof(GameObject)), transform.position, Quaternion.identity) as GameObject;
 		if(randHat == 3)
-			hat = Instantiate(Resources.Load("Hats/FeltHat", typeof(GameObject)), transform.position, Quaternion.identity) as GameObject;
+			hat = Instantiate(Resources.Load("Hats/flethat", typeof(GameObject)), transform.position, Quaternion.identity) as GameObject;
 		if(randHat == 4)
 			hat = Instantiate(Resources.Load("Hats/StrawHat", typeof(GameObject)), transform.position, Quaternion.identity) as GameObject;
 		if(randHat == 5)
@@ -75,11 +75,11 @@ public class StickMan : MonoBehaviour {
 		if(randHat == 7)
 			hat = Instantiate(Resources.Load("Hats/Sombrero", typeof(GameObject)), transform.position, Quaternion.identity) as GameObject;
 		if(randHat == 8)
-			hat = Instantiate(Resources.Load("Hats/helmet", typeof(GameObject)), transform.position, Quaternion.identity) as GameObject;
+			hat = Instantiate(Resources.Load("Hats/helemet", typeof(GameObject)), transform.position, Quaternion.identity) as GameObject;
 		if(randHat == 9)
 			hat = Instantiate(Resources.Load("Hats/horns", typeof(GameObject)), transform.position, Quaternion.identity) as GameObject;
 		if(randHat == 10)
-			hat = Instantiate(Resources.Load("Hats/space", typeof(GameObject)), transform.position, Quaternion.identity) as GameObject;
+			hat = Instantiate(Resources.Load("Hats/spacehelmet", typeof(GameObject)), transform.position, Quaternion.identity) as GameObject;
 			
 		if(randHat > 0 || devil > 1){
 			isHat = true;
