@@ -373,7 +373,9 @@ namespace UnityEngine {
 		public Component GetComponent (string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 
 		public void SendMessage (string method, object value = null) {
-			if (!components.ToArray().Select(c => Engine.Send(c, method, value)).ToArray().Contains(true)) Debug.Log("SendMessage " + method + " has no receiver!");
+			bool received = false;
+			foreach (Component c in components.ToArray()) received |= Engine.Send(c, method, value);
+			if (!received) Debug.Log("SendMessage " + method + " has no receiver!");
 		}
 
 		public static GameObject FindWithTag (string tag) { return all.FirstOrDefault(g => g.tag == tag); }
@@ -464,10 +466,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Behaviour : Component {
-	}
-
-	public class MonoBehaviour : Behaviour {
+	public class MonoBehaviour : Component {
 		internal bool started;
 
 		public void StartCoroutine (IEnumerator routine) {
@@ -533,7 +532,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class AudioSource : Behaviour {
+	public class AudioSource : Component {
 		public AudioClip clip;
 
 		public float volume = 1;
@@ -562,16 +561,18 @@ namespace UnityEngine {
 		public float speed = 1;
 	}
 
-	public class Animation : Behaviour {
+	// nothing is drawn, so clips play and blend unseen
+	public class Animation : Component {
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
-		public string playing;
+		public void Play (string name) {
+		}
 
-		public void Play (string name) { playing = name; }
+		public void Blend (string name) {
+		}
 
-		public void Blend (string name) { playing = name; }
-
-		public void Stop () { playing = null; }
+		public void Stop () {
+		}
 
 		public AnimationState this[string name] {
 			get {
