@@ -20,7 +20,7 @@ public class Game : IDisposable {
 	public string Do (string commands) {
 		player.StandardInput.WriteLine(commands + "\nend");
 		string text = "";
-		for (string line; (line = player.StandardOutput.ReadLine()) != "? end"; ) text += line + "\n";
+		for (string line; (line = player.StandardOutput.ReadLine()) != null && line != "? end"; ) text += line + "\n";
 		return text;
 	}
 

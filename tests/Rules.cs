@@ -10,8 +10,7 @@ public class Rules {
 	public void ABottleGoesOnlyToWhoWantsItsColour () {
 		using (Game game = new Game()) {
 			string wish = Regex.Match(game.Do("press Start\nwait 4\nshow"), "(green|brown|blue)drink").Groups[1].Value;
-			string other = new[] { "Grn", "Brn", "Blu" }.First(b => !wish.Contains(b.ToLower()[0]) || b == "Blu" && wish == "brown");
-			string missed = game.Do("press bot" + other + "\nswipe 100 250 700 250\nwait 2\nshow");
+			string missed = game.Do("press bot" + (wish == "green" ? "Brn" : "Grn") + "\nswipe 100 250 700 250\nwait 2\nshow");
 			Assert.Contains("sound: breakglass", missed);
 			Assert.DoesNotContain("sound: open", missed);
 			game.Serve();
