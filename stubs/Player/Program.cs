@@ -58,7 +58,7 @@ public static class Player {
 			Input.key = rest;
 			Frames(1);
 		}
-		else if (verb == "wait") Frames((int)(n(0) * 30));
+		else if (verb == "wait") Frames((int)Math.Round(n(0) * 30));
 		else if (verb == "away") {
 			Engine.Broadcast("OnApplicationPause", true);
 			Engine.Broadcast("OnApplicationPause", false);
