@@ -646,9 +646,11 @@ namespace UnityEngine {
 			}
 			foreach (Object o in doomed.ToArray()) {
 				Component c = o as Component;
-				if (c) c.gameObject.components.Remove(c);
+				if (c) {
+					c.gameObject.components.Remove(c);
+					c.destroyed = true;
+				}
 				else if (o) Remove(((GameObject)o).transform);
-				if (o) o.destroyed = true;
 			}
 			doomed.Clear();
 			if (Application.loading != null) {

@@ -111,9 +111,9 @@ public static class Player {
 	static void Fill (Component c) {
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)) {
 			if (!typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Component).IsAssignableFrom(f.FieldType) || f.GetValue(c) != null) continue;
-			if (f.FieldType == typeof(GameObject)) f.SetValue(c, Resources.Load(f.Name));
-			else f.SetValue(c, Activator.CreateInstance(f.FieldType));
-			if (f.GetValue(c) != null) ((Object)f.GetValue(c)).name = f.Name;
+			Object asset = f.FieldType == typeof(GameObject) ? Resources.Load(f.Name) : (Object)Activator.CreateInstance(f.FieldType);
+			if (f.FieldType != typeof(GameObject)) asset.name = f.Name;
+			f.SetValue(c, asset);
 		}
 	}
 
