@@ -106,10 +106,11 @@ public class Jobs {
 
 	[Fact]
 	public void Achievements () {
-		string fullBar = "press Start\n" + string.Concat(System.Linq.Enumerable.Repeat("key space\n", 7)) + "wait 3\nshow";
+		string fullBar = "press Start\n" + string.Concat(System.Linq.Enumerable.Repeat("key space\n", 7)) + "wait 5\nshow";
 		using (Game game = new Game()) {
 			string won = game.Do(fullBar);
 			Assert.Contains("button Achievement Complete! Fill The Bar", won);
+			Assert.Contains("Stick (4.2, -1, 0)", won);
 			Assert.Contains("sound: yay", won);
 			Assert.Equal(20, Regex.Matches(won, "balloon ").Count);
 			Assert.DoesNotContain("balloon ", game.Do("wait 2\nshow"));

@@ -122,8 +122,12 @@ public class StickMan : MonoBehaviour {
 				dist = Vector3.Distance(Target.position, transform.position);
 				if(dist < 1){ 
 					if(Target.gameObject.name == "Stool"){
-						Target.gameObject.SendMessage("sit");
-						sit(Target.position);
+						if((Target.GetComponent(typeof(Stool)) as Stool).selected){
+							Target = null;
+						}else{
+							Target.gameObject.SendMessage("sit");
+							sit(Target.position);
+						}
 					}
 				}
 			}
