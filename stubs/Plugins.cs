@@ -1,16 +1,7 @@
-// Stand-ins for Boo's runtime and the phone's plug-ins that the scripts call: TapForTap ads, Skillz
-// tournaments, IABAndroid billing, and the Google Play games and AdMob plug-in objects. They print what they are asked.
+// Stand-ins for the phone's plug-ins that the scripts call: TapForTap ads, Skillz tournaments,
+// IABAndroid billing, and the Google Play games and AdMob plug-in objects. They print what they are asked.
 using System.Collections.Generic;
 using UnityEngine;
-
-namespace Boo.Lang.Runtime {
-	// Boo's runtime: + on two values of any kind, here joining them as text
-	public static class RuntimeServices {
-		public static string op_Addition (object left, object right) {
-			return "" + left + right;
-		}
-	}
-}
 
 // TapForTap ads
 public static class TapForTap {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class LevelManager : MonoBehaviour
@@ -239,7 +238,7 @@ public class LevelManager : MonoBehaviour
 			GUI.Label(new Rect(SW / 2 - SR / 2 / 2, SR / 10 * 1.5f, SR / 2, SR / 10), "GAME OVER");
 			GUI.color = Color.white;
 			GUI.skin.button.fontSize = GUI.skin.label.fontSize = GUI.skin.box.fontSize = GUI.skin.textField.fontSize = GUI.skin.textArea.fontSize = (int) (SR / 25);
-			GUI.Label(new Rect(SW / 2 - SR / 2, SR / 10 * 2.5f, SR, SR / 10), RuntimeServices.op_Addition("Score: ", (object) score));
+			GUI.Label(new Rect(SW / 2 - SR / 2, SR / 10 * 2.5f, SR, SR / 10), "Score: " + score);
 			GUI.skin.button.fontSize = GUI.skin.label.fontSize = GUI.skin.box.fontSize = GUI.skin.textField.fontSize = GUI.skin.textArea.fontSize = (int) (SR / 30);
 			if (GUI.Button(new Rect(SW / 2 - SR / 3 / 2, SR / 10 * 4, SR / 3, SR / 10), "Next"))
 			{
@@ -327,7 +326,7 @@ public class LevelManager : MonoBehaviour
 		{
 			GUI.Box(new Rect(0, 0, SW, SH - SR / 10), string.Empty);
 			GUI.Box(new Rect(0, 0, SW, SH - SR / 10), string.Empty);
-			GUI.Label(new Rect(0, 0, SW, SH - SR / 10), RuntimeServices.op_Addition("Created by Alex Sample:\n\n", myLog));
+			GUI.Label(new Rect(0, 0, SW, SH - SR / 10), "Created by Alex Sample:\n\n" + myLog);
 			if (GUI.Button(new Rect(SR / 4, SH - SR / 10, SR / 4, SR / 10), "Close"))
 			{
 				debugmenu = false;
@@ -510,8 +509,8 @@ public class LevelManager : MonoBehaviour
 		if (!isPro)
 		{
 			var interstitialRoll = UnityEngine.Random.Range(0, 2);
-			Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" Interstit: ", (object) interstitialRoll), " "));
-			UpdateLog(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" Interstit: ", (object) interstitialRoll), " "));
+			Debug.Log(" Interstit: " + interstitialRoll + " ");
+			UpdateLog(" Interstit: " + interstitialRoll + " ");
 			if (interstitialRoll == 1)
 			if (gameovermenu) admob.SendMessage("ShowInterstitial");
 		}
@@ -520,7 +519,7 @@ public class LevelManager : MonoBehaviour
 	public virtual void UpdateLog(string line)
 	{
 		if (myLog.Length > 1100) myLog = string.Empty;
-		myLog = RuntimeServices.op_Addition(myLog, line);
+		myLog += line;
 	}
 
 	public virtual System.Collections.IEnumerator PlayStrikeSound()
