@@ -145,10 +145,10 @@ public class Achievements : MonoBehaviour {
 	public virtual void  Update () {
 		if (dispachmnt) {
 			DY += 50 * way * Time.deltaTime;
-			if (DY <= 1 + SR / 10) { } else {
+			if (DY > 1 + SR / 10) {
 				way = -1;
 			}
-			if (DY >= - 1 - SR / 10) { } else {
+			if (DY < -1 - SR / 10) {
 				way = 0;
 				dispachmnt = false;
 			}

@@ -33,7 +33,7 @@ public class Bottle : MonoBehaviour {
 		foreach (GameObject ua in objs) {
 			if ((ua) && !drank) {
 				dist = Vector3.Distance(ua.transform.position, transform.position);
-				if (dist > 3.3f) { } else {
+				if (dist <= 3.3f) {
 					if (!drank && (ua.GetComponent(typeof(StickMan)) as StickMan).action == 1) {
 						if ((ua.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 0 && gameObject.name == "GreenBottle" || ((ua.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 1 && gameObject.name == "BrownBottle" || (ua.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 2 && gameObject.name == "BlueBottle")) {
 							ua.SendMessage("Drink", gameObject);
@@ -44,7 +44,7 @@ public class Bottle : MonoBehaviour {
 				}
 			}
 		}
-		if (life <= 0) { } else {
+		if (life > 0) {
 			life -= 1 * Time.deltaTime;
 		}
 		if ((rigidbody.velocity.x >  0 || rigidbody.velocity.x <  0) && !(slid) && (transform.position.y <  - 0.8f) && (transform.position.y >  - 0.9f)) {
@@ -59,12 +59,12 @@ public class Bottle : MonoBehaviour {
 				audio.Stop();
 			}
 		}
-		if (transform.position.y >=  - 2.5f) { } else {
+		if (transform.position.y < -2.5f) {
 			if (alive) {
 				StartCoroutine(breakbottle());
 			}
 		}
-		if (life > 0) { } else {
+		if (life <= 0) {
 			if (alive) {
 				alive = false;
 				Destroy(gameObject);
@@ -86,8 +86,7 @@ public class Bottle : MonoBehaviour {
 	}
 	
 	public virtual void  OnCollisionEnter () {
-		var v = true;
-		if (transform.position.y <=  - 1 || !(alive) || (gameObject.GetComponent(typeof(AudioSource)) as AudioSource).enabled != v) { } else {
+		if (transform.position.y > -1 && alive && audio.enabled) {
 			audio.PlayOneShot(clink);
 		}
 	}

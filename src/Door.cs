@@ -10,7 +10,7 @@ public class Door : MonoBehaviour {
 	}
 	
 	public virtual void  OnCollisionEnter () {
-		if (audio.isPlaying) { } else {
+		if (!audio.isPlaying) {
 			audio.Play();
 		}
 	}

@@ -75,14 +75,14 @@ public class Hat : MonoBehaviour {
 				GameObject.FindWithTag("MainCamera").SendMessage("complete", "hat10");
 			}
 		}
-		if (transform.position.y >=  - 2.5f) { } else {
+		if (transform.position.y < -2.5f) {
 			if (loose) {
 				RemoveHat();
 			}
 		}
-		if (!(loose)) { } else {
+		if (loose) {
 			life -= 1 * Time.deltaTime;
-			if (life > 0) { } else {
+			if (life <= 0) {
 				RemoveHat();
 			}
 		}

@@ -417,7 +417,7 @@ public class LevelManager : MonoBehaviour
 		if (!debugmenu) debugmenu = true;
 		if (Input.touchCount > 0)
 		if (Input.GetTouch(0).phase == TouchPhase.Began)
-		if (!(Input.GetTouch(0).position.y <= SR / 8))
+		if (Input.GetTouch(0).position.y > SR / 8)
 		{
 			if (tutorial)
 			if (tutStage == 1.5f)
@@ -431,13 +431,13 @@ public class LevelManager : MonoBehaviour
 		}
 		if (Input.touchCount > 0)
 		if (Input.GetTouch(0).phase == TouchPhase.Moved)
-		if (!(Input.GetTouch(0).position.y <= SR / 8)) deltatime += 1 * Time.deltaTime;
+		if (Input.GetTouch(0).position.y > SR / 8) deltatime += 1 * Time.deltaTime;
 		if (Input.touchCount > 0)
 		if (Input.GetTouch(0).phase == TouchPhase.Ended)
-		if (!(Input.GetTouch(0).position.y <= SR / 8))
+		if (Input.GetTouch(0).position.y > SR / 8)
 		{
 			MouseDist = Vector2.Distance(DeltaMouse, Input.GetTouch(0).position);
-			if (!(MouseDist < 15))
+			if (MouseDist >= 15)
 			{
 				newbot = null;
 				if (Time.timeScale == 1)
@@ -460,14 +460,14 @@ public class LevelManager : MonoBehaviour
 				}
 				if (newbot != null)
 				{
-					if (!(DeltaMouse.x >= Input.mousePosition.x))
+					if (DeltaMouse.x < Input.mousePosition.x)
 					{
 						var leftPosition = newbot.transform.position;
 						leftPosition.x = -7.5f;
 						newbot.transform.position = leftPosition;
 						newbot.rigidbody.AddForce(MouseDist * (2f - deltatime), 0, 0);
 					}
-					if (!(DeltaMouse.x <= Input.mousePosition.x))
+					if (DeltaMouse.x > Input.mousePosition.x)
 					{
 						newbot.rigidbody.AddForce(-MouseDist * (2f - deltatime), 0, 0);
 						var rightPosition = newbot.transform.position;
