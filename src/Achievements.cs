@@ -63,11 +63,11 @@ public class Achievements : MonoBehaviour {
 	
 	private float DY = -100;
 	
-	private float SW = ((float)Screen.width);
+	private float SW = Screen.width;
 	
-	private float SH = ((float)Screen.height);
+	private float SH = Screen.height;
 	
-	private float SR = ((float)Screen.width + (float)Screen.height) / 2;
+	private float SR = (Screen.width + Screen.height) / 2f;
 	
 	public GUISkin Dskin = null;
 	
@@ -128,15 +128,15 @@ public class Achievements : MonoBehaviour {
 			fivemin = true;
 		}
 
-		SW = ((float)Screen.width);
-		SH = ((float)Screen.height);
-		SR = ((float)((SW + SH) / 2));
+		SW = Screen.width;
+		SH = Screen.height;
+		SR = (SW + SH) / 2;
 	}
 	
 	public virtual void  OnGUI () {
 		GUI.skin = Dskin;
 		GUI.skin.button.fontSize = GUI.skin.label.fontSize = GUI.skin.box.fontSize = GUI.skin.textField.fontSize = GUI.skin.textArea.fontSize = ((int)(SR / 35));
-		if (dispachmnt && GUI.Button(new Rect(SW / 2 - SW / 2 / 2, DY, SW / 2, SR / 10), string.Empty + line)) {
+		if (dispachmnt && GUI.Button(new Rect(SW / 2 - SW / 2 / 2, DY, SW / 2, SR / 10), line)) {
 			Time.timeScale = 0;
 			Social.ShowAchievementsUI();
 		}
@@ -262,7 +262,7 @@ public class Achievements : MonoBehaviour {
 			this.DY = 0 - SR / 10;
 		}
 		for (var i = 0; i < 20; i++) {
-			Instantiate(balloon, new Vector3((float)(UnityEngine.Random.Range(-10, 10)), (float)7, (float)0), Quaternion.identity);
+			Instantiate(balloon, new Vector3(UnityEngine.Random.Range(-10, 10), 7, 0), Quaternion.identity);
 		}
 		audio.PlayOneShot(yay);
 	}

@@ -30,13 +30,13 @@ public class Bottle : MonoBehaviour {
 	}
 	
 	public virtual void  Update () {
-		foreach (GameObject ua in objs) {
-			if ((ua) && !drank) {
-				dist = Vector3.Distance(ua.transform.position, transform.position);
+		foreach (GameObject customer in objs) {
+			if (customer && !drank) {
+				dist = Vector3.Distance(customer.transform.position, transform.position);
 				if (dist <= 3.3f) {
-					if (!drank && (ua.GetComponent(typeof(StickMan)) as StickMan).action == 1) {
-						if ((ua.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 0 && gameObject.name == "GreenBottle" || ((ua.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 1 && gameObject.name == "BrownBottle" || (ua.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 2 && gameObject.name == "BlueBottle")) {
-							ua.SendMessage("Drink", gameObject);
+					if (!drank && (customer.GetComponent(typeof(StickMan)) as StickMan).action == 1) {
+						if ((customer.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 0 && gameObject.name == "GreenBottle" || ((customer.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 1 && gameObject.name == "BrownBottle" || (customer.GetComponent(typeof(StickMan)) as StickMan).wantdrink == 2 && gameObject.name == "BlueBottle")) {
+							customer.SendMessage("Drink", gameObject);
 							drank = true;
 							break;
 						}

@@ -19,24 +19,20 @@ public class Hat : MonoBehaviour {
 			transform.Find("cowboyhat").renderer.materials[1].color = new Vector4(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), 1);
 		}
 		if (gameObject.name == "Sombrero(Clone)") {
-			var rot = UnityEngine.Random.Range(0, 360);
 			Vector3 angles = transform.Find("sombrero").eulerAngles;
-			angles.y = rot;
+			angles.y = UnityEngine.Random.Range(0, 360);
 			transform.Find("sombrero").eulerAngles = angles;
 		}
 		if (gameObject.name == "balloon(Clone)") {
-			var rot1 = UnityEngine.Random.Range(0, 360);
-			Vector3 angles1 = transform.eulerAngles;
-			angles1.x = rot1;
-			transform.eulerAngles = angles1;
-			var rot2 = UnityEngine.Random.Range(0, 360);
-			Vector3 angles2 = transform.eulerAngles;
-			angles2.y = rot2;
-			transform.eulerAngles = angles2;
-			var rot3 = UnityEngine.Random.Range(0, 360);
-			Vector3 angles3 = transform.eulerAngles;
-			angles3.z = rot3;
-			transform.eulerAngles = angles3;
+			Vector3 angles = transform.eulerAngles;
+			angles.x = UnityEngine.Random.Range(0, 360);
+			transform.eulerAngles = angles;
+			angles = transform.eulerAngles;
+			angles.y = UnityEngine.Random.Range(0, 360);
+			transform.eulerAngles = angles;
+			angles = transform.eulerAngles;
+			angles.z = UnityEngine.Random.Range(0, 360);
+			transform.eulerAngles = angles;
 			loose = true;
 			transform.Find("balloon").renderer.material.color = new Vector4(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), 1);
 		}

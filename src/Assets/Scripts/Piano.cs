@@ -20,8 +20,7 @@ public class Piano : MonoBehaviour
 		if (LevelManager.playmusic)
 		{
 			if (audio.clip) Resources.UnloadAsset(audio.clip);
-			int track;
-			track = UnityEngine.Random.Range(1, 3);
+			int track = UnityEngine.Random.Range(1, 3);
 			if (track == 1) audio.clip = (AudioClip) Resources.Load("Music/saloon2");
 			if (track == 2) audio.clip = (AudioClip) Resources.Load("Music/saloon3");
 			audio.Play();

@@ -211,9 +211,9 @@ public class StickMan : MonoBehaviour {
 	public virtual void Drink ( GameObject bot  ){
 		drink = bot;
 		Destroy(drink.GetComponent("Bottle"));
-		Destroy((drink.GetComponent(typeof(Rigidbody)) as Rigidbody));
-		Destroy((drink.GetComponent(typeof(BoxCollider)) as BoxCollider));
-		Destroy((drink.GetComponent(typeof(AudioSource)) as AudioSource));
+		Destroy(drink.GetComponent(typeof(Rigidbody)));
+		Destroy(drink.GetComponent(typeof(BoxCollider)));
+		Destroy(drink.GetComponent(typeof(AudioSource)));
 		drink.layer = 11;
 		drink.transform.parent = hand.transform;
 		drink.transform.position = hand.transform.position;
