@@ -547,8 +547,4 @@ public class LevelManager : MonoBehaviour
 	{
 		Skillz.AbortGame();
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -4,10 +4,6 @@ using UnityEngine;
 [Serializable]
 public class Piano : MonoBehaviour
 {
-	public  Piano()
-	{
-	}
-
 	public virtual void Start()
 	{
 		audio.loop = true;
@@ -27,9 +23,5 @@ public class Piano : MonoBehaviour
 		}
 		if (audio.isPlaying)
 		if (!LevelManager.playmusic) audio.Stop();
-	}
-
-	public virtual void Main()
-	{
 	}
 }
