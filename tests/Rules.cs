@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// the rules that the jobs rest on
+// the rules that play rests on
 public class Rules {
 	[Fact]
 	public void ABottleGoesOnlyToWhoWantsItsColour () {

@@ -2,8 +2,8 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// one test a job of JOBS.md, each through the built Player
-public class Jobs {
+// one test for each thing a player can do, each through the built Player
+public class Play {
 	[Fact]
 	public void MenuOnFirstStart () {
 		using (Game game = new Game("")) {
